@@ -31,6 +31,8 @@ namespace Obsalin
 
 		public string FilterUrls { get; set; }
 
+		public string SplitValue { get; set; }
+
 		public AppSettings()
 		{
 			this.PhoneFormat = global::Module1.SERT("", 2057734219 ^ 2057734221);
@@ -45,6 +47,7 @@ namespace Obsalin
 			this.IntervalDetailMin = 1;
 			this.IntervalDetailMax = 5;
 			this.FilterUrls = global::Module1.SERT("", 2010977984 ^ 2010977982);
+			this.SplitValue = "\n";
 		}
 	}
 }

@@ -2,6 +2,7 @@ using Sunny.UI;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using CT = Obsalin.ToolProperties;
 
 namespace Obsalin
 {

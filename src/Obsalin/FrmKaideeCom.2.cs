@@ -2,21 +2,15 @@ using Mapster;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Obsalin.API.Models;
 using Obsalin.Kaidee.API;
-using Obsalin.Libs;
 using Obsalin.Shared;
-using Obsalin.Shared.Libs;
-using Obsalin.Shared.Mods;
-using Serenity;
-using Serenity.Services;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Runtime.InteropServices;
 using System.Timers;
 using System.Windows.Forms;
-using Z.ExtensionMethods;
+using CT = Obsalin.ToolProperties;
 
 
 namespace Obsalin;

@@ -3,17 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.Core;
-using Microsoft.Web.WebView2.Core.DevToolsProtocolExtension;
 using Sunny.UI;
 using Obsalin.Controls;
-using Z.ExtensionMethods;
 using CT = Obsalin.ToolProperties;
 using Y = Obsalin.ToolLogService;
 using Mapster;
 using WebView2.DevTools.Dom;
-using static Obsalin.Common.Common;
-using static Obsalin.Common.Util;
-using static Obsalin.Common.Function;
 using Obsalin.Models;
 
 
@@ -21,7 +16,7 @@ namespace Obsalin
 {
     public partial class FrmKaideeCom : FrmWithCallBack
     {
-        private async void ScrapePageAsync()
+        private async Task ScrapePageAsync()
         {
             int step = 0;
             var ALL_TARGETS = new DataList();

@@ -3,8 +3,6 @@ using Newtonsoft.Json;
 using Obsalin.EFDb;
 using Obsalin.Shared;
 using Obsalin.Shared.WebView2;
-using Serenity;
-using Serenity.Services;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;
@@ -14,6 +12,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
+using CT = Obsalin.ToolProperties;
 
 namespace Obsalin
 {

@@ -9,6 +9,7 @@ using System.Timers;
 using AngleSharp;
 using static Obsalin.Program;
 using Obsalin;
+using CT = Obsalin.ToolProperties;
 
 namespace Obsalin
 {

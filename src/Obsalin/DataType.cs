@@ -1,0 +1,7 @@
+namespace Obsalin.EFDb
+{
+    public class DataType
+    {
+        public enum ServiceKey { KaideeCom }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obsalin
+{
+    public class IndonetworkShowroomAddress
+    {
+        public string address { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obsalin
+{
+    public class IndonetworkUserImages
+    {
+        public string url { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obsalin.Shared
+{
+    public class RsApi<T>
+    {
+        public T Result { get; set; }
+    }
+}
