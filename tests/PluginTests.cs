@@ -149,6 +149,11 @@ public class PluginTests : IDisposable
         Assert.Equal((3, 3), (session.JmlInsert, session.JmlUpdate));
         plugin.ResetCount();
         Assert.Equal((0, 0, 0), (session.JmlInsert, session.JmlUpdate, session.JmlIgnored));
+        Get<ComboBox>(plugin.FrmPlugin, "Category").Text = "none";
+        Run(plugin);
+        var end = DateTime.Now.AddSeconds(2);
+        Until(() => DateTime.Now > end);
+        Assert.Equal("Stop", Logs(plugin.FrmPlugin).Last().Message);
     }
 
     [Fact]

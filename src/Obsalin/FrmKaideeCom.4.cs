@@ -42,6 +42,7 @@ namespace Obsalin
                         true);
                     if (resultContainers.Length == 0) {
                         AddLog(Module1.SERT("", 1981357177), Module1.SERT("廩廎廆廏", 688086688), true); StopScrape();
+                        return;
                     }
                     await Task.Delay(1000);
                     step = 4;
@@ -50,6 +51,7 @@ namespace Obsalin
                         if (Session.Targets.Count < Session.TargetLimit){
                             await lead.EvaluateFunctionAsync(Module1.SERT("ᓺᒿᒢᒡᒿᓺᒱᓬᓼᓭᓰᓳᓳᓖᓱᓫᓰᓉᓶᓺᓨᒷᒶ", 1805784223));
                             await Task.Delay(50);
+                            ALL_TARGETS.Name = null;
                             string geturl = await lead.EvaluateFunctionAsync<string>(Module1.SERT("䠜䡂䠚䡔", 1817455951));
                             string[] GetUrlParts;
                             if (string.IsNullOrEmpty(geturl) == false) {
