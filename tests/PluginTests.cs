@@ -294,7 +294,7 @@ public class PluginTests : IDisposable
         Assert.True(form.Browser.Cfg.IsAllowImages);
         Assert.Equal("/site/ad/3.html visitor=1", Requests().Last());
         OnDialog(dialog => Answer(dialog, true));
-        Get<Button>(form, "btnNext").PerformClick();
+        Get<Button>(form, "btnClearCache").PerformClick();
         Until(() => form.Session.JmlUpdate == 2);
         Assert.Equal("/site/ad/3.html ", Requests().Last());
     }

@@ -182,10 +182,10 @@ namespace Obsalin
 
                         if (string.IsNullOrEmpty(FilterPhoneInitial.Text) == false)
                         {
-                            var init = FilterPhoneInitial.Text.Split("❁", StringSplitOptions.None);
-                            List<string> temp = new List<string>();
-                            foreach (var item in init) temp.Add(prefix + item + "");
-                            ret = string.Join("ꕤꕨ", temp);
+                            var initials = FilterPhoneInitial.Text.Split("❁", StringSplitOptions.None);
+                            List<string> prefixedInitials = new List<string>();
+                            foreach (var item in initials) prefixedInitials.Add(prefix + item + "");
+                            ret = string.Join("ꕤꕨ", prefixedInitials);
                         }
                     }
             }

@@ -18,11 +18,11 @@ namespace Obsalin
 {
     public partial class FrmKaideeCom : FrmWithCallBack
     {
-        private async void btnNext_Click(object sender, EventArgs e)
+        private async void btnClearCache_Click(object sender, EventArgs e)
         {
-            var dialog = this.ShowAskDialog(base.NewSetting.AskClearCache, base.NewSetting.clearAllPageDataBeforeNavigate,
+            var clearCache = this.ShowAskDialog(base.NewSetting.AskClearCache, base.NewSetting.clearAllPageDataBeforeNavigate,
             UIStyle.Orange);
-            if (dialog)
+            if (clearCache)
             {
                 var newurl = await Browser.WebView.ClearCache();
                 if (!string.IsNullOrEmpty(newurl))
@@ -43,14 +43,14 @@ namespace Obsalin
             }
         }
 
-        public async void OnMsg(object arr)
+        public async void OnMsg(object message)
         {
             try
             {
                 // You need to invoke here to access controls like RichTextbox
                 this.Invoke(new Action(async () =>
                 {
-                    AddLog(arr.ToString(), nameof(FrmKaideeCom));
+                    AddLog(message.ToString(), nameof(FrmKaideeCom));
                 }));
             }
             catch (Exception ex)
@@ -59,7 +59,7 @@ namespace Obsalin
             }
         }
 
-        public async void OnDataReceive(object arr)
+        public async void OnDataReceive(object message)
         {
             var Step = 0;
             try
@@ -68,29 +68,29 @@ namespace Obsalin
                 {
                     // You need to invoke here to access controls like RichTextbox
                     Step = 1;
-                    dynamic n = JsonConvert.DeserializeObject(arr.ToString());
-                    string Href = n.Href;
-                    List<Lead> items = GetService().convertHtmlToLead(n.Html, n.Href);
+                    dynamic data = JsonConvert.DeserializeObject(message.ToString());
+                    string Href = data.Href;
+                    List<Lead> items = GetService().convertHtmlToLead(data.Html, data.Href);
                     Step = 2;
                     if (items != null)
                     {
-                        void onsended(RsApi<List<LeadSavErr>> ni)
+                        void onsended(RsApi<List<LeadSavErr>> response)
                         {
                             Step = 3;
                             try
                             {
-                                GetService().sendLogToDb(ni.Result, n.Href);
-                                if (ni.Result.Count > 0)
+                                GetService().sendLogToDb(response.Result, data.Href);
+                                if (response.Result.Count > 0)
                                 {
                                     Step = 4;
                                     AddLog(string.Concat(new object[]
                                     {
                                         "ส่งข้อมูลไม่สำเร็จ",
-                                        ni.Result.Count,
+                                        response.Result.Count,
 
                                         " รายการ"
                                     }), "");
-                                    foreach (var item in ni.Result)
+                                    foreach (var item in response.Result)
                                     {
                                         Step = 5;
                                         AddLog(item.ID + "*" + item.URL + ":" + item.LogReason, "");
@@ -98,7 +98,7 @@ namespace Obsalin
                                     Step = 6;
                                 }
                                 
-                                GetService().SendLeadResultCount = ni.Result.Count;
+                                GetService().SendLeadResultCount = response.Result.Count;
                                 Step = 7;
                             }
                             catch (Exception ex)

@@ -18,7 +18,7 @@ namespace Obsalin
         private UISymbolButton BtnOtherOptions;
         private UISymbolButton BtnActions;
         private UISymbolButton BtnExportToExcel;
-        private UISymbolButton btnNext;
+        private UISymbolButton btnClearCache;
         private UICheckBox IsLoadImages;
         private UIProcessBar Progres;
         private UILabel Waiting;
@@ -41,7 +41,7 @@ namespace Obsalin
             BtnOtherOptions = new UISymbolButton { Text = "Other options", AutoSize = true };
             BtnActions = new UISymbolButton { Text = "Actions", AutoSize = true, Enabled = false };
             BtnExportToExcel = new UISymbolButton { Text = "Export to Excel", AutoSize = true, Visible = false };
-            btnNext = new UISymbolButton { Text = ToolProperties.Current.AskClearCache, AutoSize = true };
+            btnClearCache = new UISymbolButton { Text = ToolProperties.Current.AskClearCache, AutoSize = true };
             IsLoadImages = new UICheckBox { Text = "Load images", AutoSize = true };
             Progres = new UIProcessBar { Width = 200, Visible = false };
             Waiting = new UILabel { AutoSize = true, Visible = false };
@@ -56,7 +56,7 @@ namespace Obsalin
                 new UILabel { Text = "Category", AutoSize = true }, Category,
                 new UILabel { Text = ToolProperties.Current.LimitResults, AutoSize = true }, LimitResults,
                 new UILabel { Text = "List", AutoSize = true }, SaveToList, BtnAddList, BtnRefreshList,
-                BtnProses, BtnContinue, BtnOtherOptions, BtnActions, BtnExportToExcel, btnNext, IsLoadImages, Progres, Waiting,
+                BtnProses, BtnContinue, BtnOtherOptions, BtnActions, BtnExportToExcel, btnClearCache, IsLoadImages, Progres, Waiting,
             });
             Controls.AddRange(new Control[] { ResultGrid, LogGrid, bar, ObsalinSuperMenu1 });
             Text = ToolName;
@@ -64,7 +64,7 @@ namespace Obsalin
             ObsalinSuperMenu1.BeforeBtnSettingClick += ObsalinSuperMenu1_BeforeBtnSettingClick;
             BtnProses.Click += BtnProses_Click;
             BtnContinue.Click += (s, e) => Before();
-            btnNext.Click += btnNext_Click;
+            btnClearCache.Click += btnClearCache_Click;
             IsLoadImages.CheckedChanged += IsLoadImages_Change;
             timerSaveSetting.Tick += (s, e) => SaveSession(false);
             timerSaveToDb.Tick += (s, e) => GetService().SaveToDb();

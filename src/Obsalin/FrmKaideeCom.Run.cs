@@ -12,7 +12,6 @@ using Obsalin.Shared.WebView2;
 using Sunny.UI;
 using WebView2.DevTools.Dom;
 using CT = Obsalin.ToolProperties;
-using Y = Obsalin.ToolLogService;
 
 namespace Obsalin
 {
@@ -27,8 +26,8 @@ namespace Obsalin
         public readonly Account Account;
         public readonly object FrmMenu;
         public readonly AppSession Session;
-        public readonly Y Log;
-        public readonly Y Result;
+        public readonly ToolLogService Log;
+        public readonly ToolLogService Result;
         public Browser Browser { get; private set; }
         private WebView2DevToolsContext Driver => Browser?.Driver;
         private bool IsLastSessionNotCompleted;
@@ -42,8 +41,8 @@ namespace Obsalin
             FrmMenu = frmMenu;
             Session = File.Exists(SessionFile) ? JsonConvert.DeserializeObject<AppSession>(File.ReadAllText(SessionFile)) : new AppSession(ToolCode, ToolName, new AppSettings());
             IsLastSessionNotCompleted = Session.IsProcessing;
-            Log = new Y(LogGrid, Session.Logs);
-            Result = new Y(ResultGrid, Session.Results);
+            Log = new ToolLogService(LogGrid, Session.Logs);
+            Result = new ToolLogService(ResultGrid, Session.Results);
         }
 
         public KaideeService GetService() => service ??= new KaideeService(Session);

@@ -6,7 +6,6 @@ using Microsoft.Web.WebView2.Core;
 using Sunny.UI;
 using Obsalin.Controls;
 using CT = Obsalin.ToolProperties;
-using Y = Obsalin.ToolLogService;
 using Mapster;
 using WebView2.DevTools.Dom;
 using Obsalin.Models;
@@ -19,7 +18,7 @@ namespace Obsalin
         private async Task ScrapePageAsync()
         {
             int step = 0;
-            var ALL_TARGETS = new DataList();
+            var target = new DataList();
             try
             {
                 await Task.Delay(5000);
@@ -46,25 +45,25 @@ namespace Obsalin
                     }
                     await Task.Delay(1000);
                     step = 4;
-                    foreach (var lead in resultContainers)
+                    foreach (var container in resultContainers)
                     {
                         if (Session.Targets.Count < Session.TargetLimit){
-                            await lead.EvaluateFunctionAsync(Module1.SERT("ᓺᒿᒢᒡᒿᓺᒱᓬᓼᓭᓰᓳᓳᓖᓱᓫᓰᓉᓶᓺᓨᒷᒶ", 1805784223));
+                            await container.EvaluateFunctionAsync(Module1.SERT("ᓺᒿᒢᒡᒿᓺᒱᓬᓼᓭᓰᓳᓳᓖᓱᓫᓰᓉᓶᓺᓨᒷᒶ", 1805784223));
                             await Task.Delay(50);
-                            ALL_TARGETS.Name = null;
-                            string geturl = await lead.EvaluateFunctionAsync<string>(Module1.SERT("䠜䡂䠚䡔", 1817455951));
-                            string[] GetUrlParts;
-                            if (string.IsNullOrEmpty(geturl) == false) {
-                                GetUrlParts = geturl.Split(new[] { '\n' });
-                                if (GetUrlParts.Length >= 2)
+                            target.Name = null;
+                            string text = await container.EvaluateFunctionAsync<string>(Module1.SERT("䠜䡂䠚䡔", 1817455951));
+                            string[] lines;
+                            if (string.IsNullOrEmpty(text) == false) {
+                                lines = text.Split(new[] { '\n' });
+                                if (lines.Length >= 2)
                                 {
-                                    ALL_TARGETS.Name = GetUrlParts[1];
+                                    target.Name = lines[1];
 
-                                    for (int i = 0; i < GetUrlParts.Length - 1; i++)
+                                    for (int i = 0; i < lines.Length - 1; i++)
                                     {
-                                        if (GetUrlParts[i] == Module1.SERT("턁턆턝", 443011401))
+                                        if (lines[i] == Module1.SERT("턁턆턝", 443011401))
                                         {
-                                            ALL_TARGETS.Name = GetUrlParts[i + 1];
+                                            target.Name = lines[i + 1];
 
                                             break;
                                         }
@@ -72,26 +71,26 @@ namespace Obsalin
                                 }
                             }
 
-                            ALL_TARGETS.Url = await lead.GetAttributeAsync(Module1.SERT("澾澤澳澰", 2038591446));
+                            target.Url = await container.GetAttributeAsync(Module1.SERT("澾澤澳澰", 2038591446));
 
                             step = 7;
-                            string extId = global::Extensions.Split(global::Extensions.ReplaceLast(ALL_TARGETS.Url, Module1.SERT("\uDC60", 1243536463), ""), Module1.SERT("욕", 350209722), StringSplitOptions.None).Last();
+                            string extId = global::Extensions.Split(global::Extensions.ReplaceLast(target.Url, Module1.SERT("\uDC60", 1243536463), ""), Module1.SERT("욕", 350209722), StringSplitOptions.None).Last();
                             step = 8;
                             if (Session.Targets.Where(x => x.ExtId == extId).Count() == 0)
                             {
-                                if (ALL_TARGETS.Url.StartsWith(Module1.SERT("⧈⧔⧔⧐", 1153378720)) == false)
+                                if (target.Url.StartsWith(Module1.SERT("⧈⧔⧔⧐", 1153378720)) == false)
                                 {
-                                    if (ALL_TARGETS.Url.StartsWith(Module1.SERT("쳕", 147770618)))
+                                    if (target.Url.StartsWith(Module1.SERT("쳕", 147770618)))
                                     {
-                                        ALL_TARGETS.Url = UrlUtama + ALL_TARGETS.Url;
+                                        target.Url = UrlUtama + target.Url;
                                     }
                                     else
                                     {
-                                        ALL_TARGETS.Url = string.Concat(UrlUtama, Module1.SERT("瀮", 969895937), ALL_TARGETS.Url);
+                                        target.Url = string.Concat(UrlUtama, Module1.SERT("瀮", 969895937), target.Url);
                                     }
                                 }
 
-                                Session.Targets.Add(new LeadTarget(extId, ALL_TARGETS.Name, ALL_TARGETS.Url, ToolCode, Session.SearchKeyword));
+                                Session.Targets.Add(new LeadTarget(extId, target.Name, target.Url, ToolCode, Session.SearchKeyword));
                             }
                         }
                     }
