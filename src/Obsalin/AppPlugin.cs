@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Obsalin;
 
 namespace Obsalin
 {
@@ -11,15 +10,11 @@ namespace Obsalin
 
 		public readonly FrmTemplate FrmTemplate;
 
-		/// <summary>
-		/// frmMenu is passed as dynamic, so the form constructors are bound at run time and a
-		/// mismatched menu type fails then, not at compile time.
-		/// </summary>
 		public AppPlugin(Account account, object frmMenu)
 		{
 			Account = account;
-			FrmPlugin = new FrmKaideeCom(account, (dynamic)frmMenu);
-			FrmTemplate = new FrmTemplate(account, (dynamic)frmMenu, FrmPlugin);
+			FrmPlugin = new FrmKaideeCom(account, frmMenu);
+			FrmTemplate = new FrmTemplate(account, frmMenu, FrmPlugin);
 		}
 
 		public string Name()

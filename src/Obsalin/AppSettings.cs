@@ -39,7 +39,7 @@ namespace Obsalin
 			this.FilterPhoneInitial = global::Module1.SERT("湭湠湣湠湢", 1520791131 ^ 1520791133);
 			this.Username = "";
 			this.Password = "";
-			this.IsSaveOnlyHasPhone = 0 != 0;
+			this.IsSaveOnlyHasPhone = false;
 			this.IntervalListMin = 1;
 			this.IntervalListMax = 5;
 			this.IntervalNextPageMin = 1;

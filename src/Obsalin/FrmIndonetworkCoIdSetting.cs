@@ -73,8 +73,7 @@ namespace Obsalin
 
         private void BtnReset_Click(object sender, EventArgs e)
         {
-            var newItem = new AppSettings();
-            SetCfg(newItem);
+            SetCfg(new AppSettings());
         }
 
         private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
@@ -184,7 +183,7 @@ namespace Obsalin
                         {
                             var initials = FilterPhoneInitial.Text.Split("❁", StringSplitOptions.None);
                             List<string> prefixedInitials = new List<string>();
-                            foreach (var item in initials) prefixedInitials.Add(prefix + item + "");
+                            foreach (var item in initials) prefixedInitials.Add(prefix + item);
                             ret = string.Join("ꕤꕨ", prefixedInitials);
                         }
                     }

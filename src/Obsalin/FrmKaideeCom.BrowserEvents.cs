@@ -29,7 +29,6 @@ namespace Obsalin
                 {
                     UIMessageTip.ShowOk(BaseConfig<CT>.Current.Successfully);
                     await Browser.NavigateAndWaitAsync(newurl, 30000);
-                    newurl = null;
                 }
             }
         }
@@ -69,7 +68,6 @@ namespace Obsalin
                     // You need to invoke here to access controls like RichTextbox
                     Step = 1;
                     dynamic data = JsonConvert.DeserializeObject(message.ToString());
-                    string Href = data.Href;
                     List<Lead> items = GetService().convertHtmlToLead(data.Html, data.Href);
                     Step = 2;
                     if (items != null)
@@ -103,7 +101,7 @@ namespace Obsalin
                             }
                             catch (Exception ex)
                             {                                
-                                AddLog(String.Concat(ex.Message + " Step: " + Step, ""), "AddLeadAll_SendComplete");
+                                AddLog(ex.Message + " Step: " + Step, "AddLeadAll_SendComplete");
                             }
                         }
                         

@@ -31,11 +31,11 @@ namespace Obsalin
                         App.IsiListKode(ToolId, 197, Module1.SERT("", 126730639), "");
                     }
                     string KodeContainerResults = App.ProsesCode(ToolId, Module1.SERT("", 1344261045));
-                    if (global::Extensions.IsNullOrEmpty(KodeContainerResults)) KodeContainerResults = Module1.SERT("營賴誳", 949552941);
+                    if (KodeContainerResults.IsNullOrEmpty()) KodeContainerResults = Module1.SERT("營賴誳", 949552941);
                     string KodePageLink = App.ProsesCode(ToolId, Module1.SERT("", 590707553));
-                    if (global::Extensions.IsNullOrEmpty(KodePageLink)) KodePageLink = Module1.SERT("꜌꜌ꝇꝊꝕꝸꝣꝇꝂꝗꝂ꜎ꝗꝆꝐꝗꝊꝇꜞ꜄ꝓꝂꝄꝊꝍꝂꝗꝊꝌꝍ꜄Ꝿ", 1193649955);
+                    if (KodePageLink.IsNullOrEmpty()) KodePageLink = Module1.SERT("꜌꜌ꝇꝊꝕꝸꝣꝇꝂꝗꝂ꜎ꝗꝆꝐꝗꝊꝇꜞ꜄ꝓꝂꝄꝊꝍꝂꝗꝊꝌꝍ꜄Ꝿ", 1193649955);
                     string KodeNextPage = App.ProsesCode(ToolId, Module1.SERT("", 1644273773));
-                    if (global::Extensions.IsNullOrEmpty(KodeNextPage)) KodeNextPage = Module1.SERT("瀮瀴瀿瀰", 139366778);
+                    if (KodeNextPage.IsNullOrEmpty()) KodeNextPage = Module1.SERT("瀮瀴瀿瀰", 139366778);
                     step = 3;
                     var resultContainers = await WebView2Helper.FindElementsSafe(Driver, KodeContainerResults,
                         true);
@@ -52,9 +52,8 @@ namespace Obsalin
                             await Task.Delay(50);
                             target.Name = null;
                             string text = await container.EvaluateFunctionAsync<string>(Module1.SERT("䠜䡂䠚䡔", 1817455951));
-                            string[] lines;
                             if (string.IsNullOrEmpty(text) == false) {
-                                lines = text.Split(new[] { '\n' });
+                                var lines = text.Split(new[] { '\n' });
                                 if (lines.Length >= 2)
                                 {
                                     target.Name = lines[1];
@@ -74,7 +73,7 @@ namespace Obsalin
                             target.Url = await container.GetAttributeAsync(Module1.SERT("澾澤澳澰", 2038591446));
 
                             step = 7;
-                            string extId = global::Extensions.Split(global::Extensions.ReplaceLast(target.Url, Module1.SERT("\uDC60", 1243536463), ""), Module1.SERT("욕", 350209722), StringSplitOptions.None).Last();
+                            string extId = target.Url.ReplaceLast(Module1.SERT("\uDC60", 1243536463), "").Split(Module1.SERT("욕", 350209722), StringSplitOptions.None).Last();
                             step = 8;
                             if (Session.Targets.Where(x => x.ExtId == extId).Count() == 0)
                             {
